@@ -1,0 +1,63 @@
+using System;
+using System.Data;
+using System.Text.Json;
+using PropertyFuzeData;
+namespace ZalbeTo
+{
+    public class ZalbeTo
+    {
+        /// <summary>
+        /// Builds one line per recurring charge of AccountID, prorated over the month containing
+        /// AsOfDate. A null list yields an empty result.
+        /// </summary>
+        public List<InvoiceDetail> GetSubscriptionInvoiceDetails(int ClientID, int InvoicePropertyID, int AccountID, DateOnly AsOfDate, List<RecurringCharge> recurringCharges)
+        {
+            List<InvoiceDetail> invoiceDetails = new List<InvoiceDetail>();
+
+            // The null-coalesce lets the filter run before the null check below without throwing.
+            var recordsForAccount = (recurringCharges ?? new List<RecurringCharge>()).Where(rc => rc.EntityKeyID == AccountID).ToList();
+
+            if(recurringCharges == null)
+            {
+                return new List<InvoiceDetail>();
+            }
+            else
+            {
+                int DIM_PFM = DateTime.DaysInMonth(AsOfDate.Year, AsOfDate.Month);
+                int Year = AsOfDate.Year;
+                int Month = AsOfDate.Month;
+                DateTime ToDateCurrentMonth = new DateTime(Year, Month, 1);
+                // A charge with no FromDate or ToDate defaults to the 1st or the last day of the
+                // month. With neither, it bills the full Amount.
+                DateTime ToDateLastMonth = new DateTime(Year, Month, DIM_PFM);
+
+                foreach(var billingCharge in recordsForAccount)
+                {
+                    DateTime FromDatePFM = billingCharge.FromDate.GetValueOrDefault(ToDateCurrentMonth);
+                    DateTime ToDatePFM = billingCharge.ToDate.GetValueOrDefault(ToDateLastMonth);
+                    // Only the day-of-month parts are used. Amount 31.00 from the 10th of a 31-day
+                    // month gives 31.00 * 22 / 31 = 22.00. Math.Round on decimal rounds half to
+                    // even.
+                    decimal UnitCost = Math.Round((billingCharge.Amount * (ToDatePFM.Day - FromDatePFM.Day + 1)) / DIM_PFM, 2);
+
+                    invoiceDetails.Add(new InvoiceDetail()
+                    {
+                        InvoiceDetailID = -1,
+                        InvoiceID = -1,
+                        InventoryItemID = -1, 
+                        PropertyID = InvoicePropertyID,
+                        UnitID = -1,
+                        AccountID = AccountID,
+                        ChargeTypeID = billingCharge.ChargeTypeID,
+                        Comment = billingCharge.ChargeType.Description,
+                        UnitCost = UnitCost,
+                        Quantity = 1                        
+                    });
+                }
+            }
+
+            return invoiceDetails;
+        }
+
+    }
+}
