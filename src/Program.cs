@@ -19,6 +19,11 @@ class Program
         string mainMailFuzeReference = "<main-mailfuze-reference>";
         string subMailFuzeReference = "<sub-mailfuze-reference>";
         bool IsEnhancedBilling = true;
+        // Settings from the environment replace the defaults above when set.
+        connectionString = Environment.GetEnvironmentVariable("BILLING_CONNECTION_STRING") ?? connectionString;
+        rentManagerRestURL = Environment.GetEnvironmentVariable("RENT_MANAGER_REST_URL") ?? rentManagerRestURL;
+        string? enhancedBilling = Environment.GetEnvironmentVariable("ENHANCED_BILLING");
+        if(enhancedBilling != null) IsEnhancedBilling = !enhancedBilling.Equals("false", StringComparison.OrdinalIgnoreCase);
         // AsOfLastDate is the day before AsOfDate, so 2025-04-01 gives 2025-03-31. The whole run
         // bills the month that ends on that day.
         DateOnly AsOfDate = new DateOnly(2025,4,1);
