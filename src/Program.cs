@@ -118,9 +118,9 @@ class Program
                                 Quantity = 1
                             }
                         };
-                    // Subscription lines ride only on the group with no property (-1) and an empty
-                    // cost code.
-                    if(PropertyCostCodeGroup.PropertyID == -1 & PropertyCostCodeGroup.CostCode.Length <= 0)
+                    // Subscription lines ride only on the first group with no property (-1) and an
+                    // empty cost code.
+                    if(PropertyCostCodeGroup.PropertyID == -1 & PropertyCostCodeGroup.CostCode.Length <= 0 & !SubscriptionChargesAddedToInvoice)
                     {
                         invoiceDetails.AddRange(subscriptionInvoiceDetails);
                         SubscriptionChargesAddedToInvoice = true;
