@@ -33,11 +33,11 @@ namespace ZalbeTo
 
                 foreach(var billingCharge in recordsForAccount)
                 {
-                    DateTime FromDatePFM = billingCharge.FromDate.GetValueOrDefault(ToDateCurrentMonth);
-                    DateTime ToDatePFM = billingCharge.ToDate.GetValueOrDefault(ToDateLastMonth);
-                    // Only the day-of-month parts are used. Amount 31.00 from the 10th of a 31-day
-                    // month gives 31.00 * 22 / 31 = 22.00. Math.Round on decimal rounds half to
-                    // even.
+                    // Dates outside the month are held to its 1st and last day, so only the
+                    // day-of-month parts are used. Amount 31.00 from the 10th of a 31-day month
+                    // gives 31.00 * 22 / 31 = 22.00. Math.Round on decimal rounds half to even.
+                    DateTime FromDatePFM = billingCharge.FromDate > ToDateCurrentMonth ? billingCharge.FromDate.Value : ToDateCurrentMonth;
+                    DateTime ToDatePFM = billingCharge.ToDate < ToDateLastMonth ? billingCharge.ToDate.Value : ToDateLastMonth;
                     decimal UnitCost = Math.Round((billingCharge.Amount * (ToDatePFM.Day - FromDatePFM.Day + 1)) / DIM_PFM, 2);
 
                     invoiceDetails.Add(new InvoiceDetail()
