@@ -46,7 +46,7 @@ class Program
             ZalbeTo.ZalbeTo zalbeTo = new ZalbeTo.ZalbeTo();
             List<InvoiceDetail> subscriptionInvoiceDetails = zalbeTo.GetSubscriptionInvoiceDetails(ClientID, invoicePropertyID, RentManagerAccountID, AsOfLastDate, recurringCharges);
             PropertyFuzeData.SendMailTransaction.TransactionInvoiceDetail sendMailTransactionInvoiceDetail = new PropertyFuzeData.SendMailTransaction.TransactionInvoiceDetail();
-            List<PropertyFuzeData.SendMailTransaction.TransactionInvoiceDetail.PendingTransactionInvoiceDetail> pendingTransactionInvoiceDetils = sendMailTransactionInvoiceDetail.GetPendingSendMailInvoiceTransactionDetailsForClient(connectionString, ClientRow.Field<int>("ClientID"), AsOfDate);
+            List<PropertyFuzeData.SendMailTransaction.TransactionInvoiceDetail.PendingTransactionInvoiceDetail> pendingTransactionInvoiceDetails = sendMailTransactionInvoiceDetail.GetPendingSendMailInvoiceTransactionDetailsForClient(connectionString, ClientRow.Field<int>("ClientID"), AsOfDate);
             string RentManagerRestURL = ClientRow.Field<string>("RentManagerRestURL");
 
             if(IsEnhancedBilling)
@@ -55,7 +55,7 @@ class Program
                 // CostCode). The anonymous-type keys compare by value. Each inner group becomes
                 // its own invoice.
                 var pendingTransactionQuery = 
-                    pendingTransactionInvoiceDetils.GroupBy(invoiceDetailType4 => invoiceDetailType4.LocationID)
+                    pendingTransactionInvoiceDetails.GroupBy(pendingTransaction => pendingTransaction.LocationID)
                     .Select(LocationGroup => new
                     {
                         LocationID = LocationGroup.Key
@@ -176,7 +176,7 @@ class Program
          {
             // Without enhanced billing, a client gets one invoice holding a single mailing-fee
             // line plus every subscription line.
-            int recordCount = pendingTransactionInvoiceDetils.Count();
+            int recordCount = pendingTransactionInvoiceDetails.Count();
             var invoiceDetails = new List<InvoiceDetail>();
             // The mailing line is added only when there are pending transactions. Subscription
             // lines are appended regardless.
@@ -193,7 +193,7 @@ class Program
                             ChargeTypeID = basicChargeTypeID,
                             AccountID = ClientRow.Field<int>("RentManagerAccountID"),
                             Comment = $"MailFuze Mailing Fees: {recordCount.ToString()} mailing{(recordCount != 1 ? 's' : string.Empty)}",
-                            UnitCost = pendingTransactionInvoiceDetils.Sum(x=>x.Quantity * x.UnitCost),
+                            UnitCost = pendingTransactionInvoiceDetails.Sum(x=>x.Quantity * x.UnitCost),
                             Quantity = 1
                         }
                     };  //Sending Mail Charge                 
