@@ -1,6 +1,4 @@
 using System;
-using System.Data;
-using System.Text.Json;
 using PropertyFuzeData;
 namespace ZalbeTo
 {
@@ -23,22 +21,22 @@ namespace ZalbeTo
             }
             else
             {
-                int DIM_PFM = DateTime.DaysInMonth(AsOfDate.Year, AsOfDate.Month);
+                int DaysInMonth = DateTime.DaysInMonth(AsOfDate.Year, AsOfDate.Month);
                 int Year = AsOfDate.Year;
                 int Month = AsOfDate.Month;
-                DateTime ToDateCurrentMonth = new DateTime(Year, Month, 1);
+                DateTime FirstDayOfMonth = new DateTime(Year, Month, 1);
                 // A charge with no FromDate or ToDate defaults to the 1st or the last day of the
                 // month. With neither, it bills the full Amount.
-                DateTime ToDateLastMonth = new DateTime(Year, Month, DIM_PFM);
+                DateTime LastDayOfMonth = new DateTime(Year, Month, DaysInMonth);
 
                 foreach(var billingCharge in recordsForAccount)
                 {
                     // Dates outside the month are held to its 1st and last day, so only the
                     // day-of-month parts are used. Amount 31.00 from the 10th of a 31-day month
                     // gives 31.00 * 22 / 31 = 22.00. Math.Round on decimal rounds half to even.
-                    DateTime FromDatePFM = billingCharge.FromDate > ToDateCurrentMonth ? billingCharge.FromDate.Value : ToDateCurrentMonth;
-                    DateTime ToDatePFM = billingCharge.ToDate < ToDateLastMonth ? billingCharge.ToDate.Value : ToDateLastMonth;
-                    decimal UnitCost = Math.Round((billingCharge.Amount * (ToDatePFM.Day - FromDatePFM.Day + 1)) / DIM_PFM, 2);
+                    DateTime FromDateInMonth = billingCharge.FromDate > FirstDayOfMonth ? billingCharge.FromDate.Value : FirstDayOfMonth;
+                    DateTime ToDateInMonth = billingCharge.ToDate < LastDayOfMonth ? billingCharge.ToDate.Value : LastDayOfMonth;
+                    decimal UnitCost = Math.Round((billingCharge.Amount * (ToDateInMonth.Day - FromDateInMonth.Day + 1)) / DaysInMonth, 2);
 
                     invoiceDetails.Add(new InvoiceDetail()
                     {
