@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Transactions;
 using PropertyFuzeData;
 using System.Text.Json;
 
@@ -144,7 +143,6 @@ class Program
                         InvoiceDetails = invoiceDetails
                     };
 
-                    PFDataResponse response = new PFDataResponse() { ReturnCode = 0 };
                     Console.WriteLine(JsonSerializer.Serialize(invoice, new JsonSerializerOptions { WriteIndented = true }));
 
                 }
@@ -167,7 +165,6 @@ class Program
                     InvoiceDetails = subscriptionInvoiceDetails
                 };
                 
-                PFDataResponse response = new PFDataResponse() { ReturnCode = 0 };
                 Console.WriteLine(JsonSerializer.Serialize(invoiceSubscriptionFee, new JsonSerializerOptions { WriteIndented = true }));
 
             }
@@ -215,7 +212,6 @@ class Program
             // Nothing is printed when the client has neither mailings nor subscription charges.
             if(invoice.InvoiceDetails.Count > 0)            
             {   //There is something to bill for this transaction
-                PFDataResponse response = new PFDataResponse();
                 Console.WriteLine(JsonSerializer.Serialize(invoice, new JsonSerializerOptions(){WriteIndented = true}));
             }
          }

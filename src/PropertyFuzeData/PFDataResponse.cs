@@ -1,18 +1,11 @@
 namespace PropertyFuzeData
 {
     /// <summary>
-    /// The outcome of a call: ReturnCode 0 is success, anything else a failure.
+    /// The outcome of a call that carries a list of values: ReturnCode 0 is success, anything else a failure.
     /// </summary>
-    public class PFDataResponse
+    public class PFDataResponse<T>
     {
         public int ReturnCode { get; set; }
-    }
-
-    /// <summary>
-    /// A response that carries a list of values.
-    /// </summary>
-    public class PFDataResponse<T> : PFDataResponse
-    {
         public List<T>? ValueList { get; set; }
 
         /// <summary>
