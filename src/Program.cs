@@ -112,7 +112,7 @@ class Program
                                 UnitID = -1,
                                 ChargeTypeID = basicChargeTypeID,
                                 AccountID = ClientRow.Field<int>("RentManagerAccountID"),
-                                Comment = $"MailFuze Mailing Fees: {Quantity.ToString()} mailing{(Quantity != 1 ? 's' : string.Empty)}",
+                                Comment = $"MailFuze Mailing Fees: {Quantity} mailing{(Quantity != 1 ? 's' : string.Empty)}",
                                 UnitCost = PropertyCostCodeGroup.DetailLines.Sum(x=>x.Quantity * x.UnitCost),
                                 Quantity = 1
                             }
@@ -189,7 +189,7 @@ class Program
                             PropertyID = invoicePropertyID,
                             ChargeTypeID = basicChargeTypeID,
                             AccountID = ClientRow.Field<int>("RentManagerAccountID"),
-                            Comment = $"MailFuze Mailing Fees: {recordCount.ToString()} mailing{(recordCount != 1 ? 's' : string.Empty)}",
+                            Comment = $"MailFuze Mailing Fees: {recordCount} mailing{(recordCount != 1 ? 's' : string.Empty)}",
                             UnitCost = pendingTransactionInvoiceDetails.Sum(x=>x.Quantity * x.UnitCost),
                             Quantity = 1
                         }
@@ -204,7 +204,7 @@ class Program
                 AccountID = ClientRow.Field<int>("RentManagerAccountID"),
                 InvoiceDate = DateTime.Now,
                 DueDate = DateTime.Now,
-                Comment = $"Alvinex Monthly Invoice",
+                Comment = "Alvinex Monthly Invoice",
                 TermID = -1,
                 InvoiceDetails = invoiceDetails
             };
